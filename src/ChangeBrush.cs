@@ -29,9 +29,10 @@ public class ChangeBrush : MonoBehaviour, IGazeHandlers {
             // The spiral brush's renderer is on a child, so GetComponentInChildren is needed here.
             spiralBrush.GetComponentInChildren<MeshRenderer>().material = defaultBrush.GetComponent<MeshRenderer>().material;
             BrushScript curBrush = spiralBrush.GetComponentInChildren<BrushScript>();
-            // Strokes read strokeMaterial, so it must match the renderer or new strokes keep the
-            // old material.
+            // New strokes are built from the current stroke, so it is rebuilt from the carried
+            // material as well as strokeMaterial.
             curBrush.strokeMaterial = spiralBrush.GetComponentInChildren<MeshRenderer>().material;
+            BrushScript.currentStroke = new Stroke(curBrush.strokeMaterial);
         }
         else if (spiralBrush.activeSelf)
         {
@@ -41,6 +42,7 @@ public class ChangeBrush : MonoBehaviour, IGazeHandlers {
             defaultBrush.GetComponent<MeshRenderer>().material = spiralBrush.GetComponentInChildren<MeshRenderer>().material;
             BrushScript unSpiralBrush = defaultBrush.GetComponent<BrushScript>();
             unSpiralBrush.strokeMaterial = defaultBrush.GetComponent<MeshRenderer>().material;
+            BrushScript.currentStroke = new Stroke(unSpiralBrush.strokeMaterial);
         }
 
 		// The icon is hidden once used; it is not re-enabled in this class.

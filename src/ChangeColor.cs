@@ -48,6 +48,8 @@ public class ChangeColor : MonoBehaviour, IGazeHandlers {
 
 		//Change the strokeMaterial
 		cursorBrushScript.strokeMaterial = thisMaterial;
+		// Strokes are built from the current stroke, so it takes the swatch's colour too.
+		BrushScript.currentStroke.changeColor(thisMaterial.color);
 		//Only do this when not single player
 		if(!globalVars.isSinglePlayer){
 			globalVars.cursorNetworkStuff.currentMaterial = thisMaterial;
