@@ -354,12 +354,11 @@ public class BrushScript : NetworkBehaviour {
         myStrokesParentGO = GameObject.FindGameObjectWithTag("myStrokesParent");
         allOtherStokesParentGO = GameObject.FindGameObjectWithTag("strokeParent");
 
-        // The paintStroke made here gets currentStroke as it is before the assignment below.
-        // Because currentStroke is static, that is null or a value set by another BrushScript.
-        instantiatePaintStroke(true); //To initialize Awake() and Start() in PaintStroke Script
-
-        // Static, so every BrushScript in the scene shares this one Stroke.
+        // Static, so every BrushScript in the scene shares this one Stroke. Set first, so the
+        // paintStroke made below carries a copy of it.
         currentStroke = new Stroke(strokeMaterial);
+
+        instantiatePaintStroke(true); //To initialize Awake() and Start() in PaintStroke Script
 
         GameObject customInputGO = GameObject.FindGameObjectWithTag("customInput");
 

@@ -18,7 +18,7 @@ public class DoClearCanvas : MonoBehaviour, IGazeHandlers {
   public GameObject BackGroundGO; //THis is used to change the bg color after clearing canvas
   //END OF BOMB STUFF*************
 
-  private GameObject clearCanvasMenu;
+  private ClearCanvasUI clearCanvasMenu;
 
   //We want to control spamming of this function
   private bool readyToClear = true;
@@ -28,6 +28,7 @@ public class DoClearCanvas : MonoBehaviour, IGazeHandlers {
     bombParticles = GetComponent<ParticleSystem>();
     childBombMesh = GetComponentsInChildren<MeshRenderer>();
     explosionDuration = bombParticles.main.duration;
+    clearCanvasMenu = GetComponentInParent<ClearCanvasUI>();
   }
 
   //if we are at this we always want to light the wick.
@@ -88,7 +89,7 @@ public class DoClearCanvas : MonoBehaviour, IGazeHandlers {
       bombMesh.enabled = true;
     }
     readyToClear = true;
-    clearCanvasMenu.SetActive(false);
+    clearCanvasMenu.closeCanvasUI = true;
   }
   //Turns on the wick
   private void LightWick(){

@@ -3,6 +3,7 @@ using UnityEngine;
 public class SaveMenu : MonoBehaviour, IGazeHandlers {
     public CustomInput customInput;
     public GameObject UI_ROTATOR_GO;
+    public SaveLoadUI saveLoadUI;
     Animator anim;
 
     void Awake () {
@@ -15,6 +16,7 @@ public class SaveMenu : MonoBehaviour, IGazeHandlers {
         if (customInput.OkButtonDown())
         {
             anim.SetTrigger("RotateToSettings");
+            saveLoadUI.openSaveLoadMenu = true;
         }
     }
 
