@@ -30,7 +30,7 @@ public class MultiplayerManager : MonoBehaviour
 
     void Start()
     {
-        SetupSinglePlayer();
+        Users.GetLoggedInUser().OnComplete(getUserCallback);
     }
 
 
@@ -67,12 +67,6 @@ public class MultiplayerManager : MonoBehaviour
             //2 possibilities, either we're the ROOM creator or a ROOM joiner
             roomID = launchInfo.RoomID;
             UserList roomMatesList = launchInfo.Users;
-            foreach (User roomMate in roomMatesList)
-            {
-                GlobalVariables.globalVars.OculusUserNames.Add(roomMate.OculusID);
-            }
-
-
             foreach (User roomMate in roomMatesList)
             {
                 GlobalVariables.globalVars.OculusUserNames.Add(roomMate.OculusID);
