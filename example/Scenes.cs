@@ -337,6 +337,7 @@ namespace Example
             mm.singlePlayer = cursor;
             mm.singlePlayerMaterial = painters;
             Label(Obj("InfoText", mm.gameObject, V(0, 2.2f, 2f)), "");
+            Part("ProfilePicture", null, MenuPos + V(0, 0.95f, 0), Color.white).AddComponent<ProfileImage>();
             var nm = Obj("NetworkManager", null, Z).AddComponent<NetManagerOverrides>();
             nm.singlePlayerGO = cursor;
             nm.playerPrefab = net;

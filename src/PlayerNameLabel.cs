@@ -55,11 +55,11 @@ public class playerNameLabel : NetworkBehaviour
             for (int i = 0; i < GlobalVariables.globalVars.OculusUserNames.Count; i++)
             {
                 string user = GlobalVariables.globalVars.OculusUserNames[i];
-                // Set before StartCoroutine since RemotePlayerImage reads this field, not a
-                // parameter.
-                currentImage = GlobalVariables.globalVars.OculusUserImages[i];
                 if (user != myPlayerName)
                 {
+                    // Set before StartCoroutine since RemotePlayerImage reads this field, not a
+                    // parameter.
+                    currentImage = GlobalVariables.globalVars.OculusUserImages[i];
                     playerNameGO.GetComponent<TextMesh>().text = user;
                     StartCoroutine(RemotePlayerImage());
                 }

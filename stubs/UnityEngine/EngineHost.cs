@@ -37,6 +37,7 @@ namespace UnityEngine
             Input.SetFrame(new KeyCode[0], false, new Dictionary<string, float>());
             Resources.prefabs.Clear();
             Resources.ClearCache();
+            Networking.NetworkServer.listenPort = 0;
         }
 
         internal static void Register(GameObject go) => objects.Add(go);

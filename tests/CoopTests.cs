@@ -1,0 +1,182 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Example;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+
+public class CoopTests
+{
+    const string Room = "77:alice,bob";
+
+    static Session Run(string data, string user, params string[] lines)
+    {
+        var s = Play.Start("prototype", "--data", data, "--user", user, "--room", Room);
+        s.Run(lines);
+        return s;
+    }
+
+    static string NewDir() => Path.Combine(Path.GetTempPath(), "paintvr-tests", Guid.NewGuid().ToString("N"));
+
+    /// <summary>Spawned network players, the local one first.</summary>
+    static cursorNetworkStuff[] Players() => EngineHost.sceneObjects.Select(g => g.GetComponent<cursorNetworkStuff>())
+        .Where(c => c != null).OrderBy(c => !c.isLocalPlayer).ToArray();
+
+    static JsonElement[] Matches() => JsonDocument.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, "matches.json")))
+        .RootElement.EnumerateArray().ToArray();
+
+    static string InfoText() => Play.Find("MultiplayerManager").GetComponentInChildren<TextMesh>().text;
+
+    static string Label(Component player) => player.GetComponent<playerNameLabel>().playerNameGO.GetComponent<TextMesh>().text;
+
+    static void AssertSinglePlayer()
+    {
+        Assert.True(GlobalVariables.globalVars.isSinglePlayer);
+        Assert.NotNull(Play.Find("Cursor(Clone)"));
+        Assert.Empty(Players());
+    }
+
+    [Fact]
+    public void HostMakesTheRoomsMatchAndAJoinerRunJoinsIt()
+    {
+        string data = NewDir();
+        Run(data, "1:alice:", "", "");
+        var host = Players();
+        Assert.Equal(9000, NetworkServer.listenPort);
+        Assert.Equal("77", Matches().Single().GetProperty("name").GetString());
+        Assert.True(host[0].isLocalPlayer);
+        Assert.False(host[1].isLocalPlayer);
+        Assert.False(GlobalVariables.globalVars.isSinglePlayer);
+
+        Run(data, "2:bob:", "", "", "");
+        Assert.Equal(0, NetworkServer.listenPort);
+        Assert.Equal(2, Matches().Single().GetProperty("players").GetInt32());
+        Assert.Same(GlobalVariables.globalVars.localCursorGO, Players()[0].gameObject);
+        Assert.Equal(2, Players().Length);
+        Assert.Equal("", InfoText());
+        Play.NoExceptions();
+    }
+
+    [Fact]
+    public void JoinerRetriesUntilAMatchIsListedAndOtherRunsPlaySingle()
+    {
+        Run(NewDir(), "1:alice:", "", "");
+        string hostMatches = Path.Combine(Application.persistentDataPath, "matches.json");
+        var joiner = Run(NewDir(), "2:bob:", "wait:2.5");
+        Assert.Empty(Players());
+        Assert.Equal("JOINING ROOM", InfoText());
+        File.Copy(hostMatches, Path.Combine(Application.persistentDataPath, "matches.json"));
+        joiner.Run("wait:1.1");
+        Assert.Equal(2, Players().Length);
+
+        // no user, then a user on a normal launch
+        foreach (var options in new[] { new string[0], new[] { "--user", "1:alice:" } })
+        {
+            Play.Start("prototype", options).Run("", "");
+            AssertSinglePlayer();
+        }
+
+        Run(NewDir(), "1:alice:", "", "", "").Run("disconnect");
+        AssertSinglePlayer();
+        Play.NoExceptions();
+    }
+
+    [Fact]
+    public void RemoteCopyDrawsTheHostsStrokesInTheSyncedMaterial()
+    {
+        var s = Run(NewDir(), "1:alice:", "");
+        var red = Resources.Load("color_picker_colors/standard/Red") as Material;
+        // pick the red swatch, then look ahead again (the hand hangs on the head)
+        s.Run("key:Escape", "look:Swatch5", "look:Swatch5", "key:Escape", "look:Splash");
+        s.Run("hand:0,1.2,0.5 mouse", "hand:0.1,1.2,0.5 mouse", "hand:0.2,1.2,0.5 mouse");
+        var copy = Players()[1];
+        Assert.True(copy.isPainting);
+        // the copy is a frame behind, so each stroke ends with two idle frames
+        s.Run("", "", "hand:0,1,0.5 mouse", "hand:0.1,1,0.5 mouse", "hand:0.2,1,0.5 mouse", "", "");
+
+        Assert.False(copy.isPainting);
+        Assert.Same(red, copy.currentMaterial);
+        Assert.Same(red, copy.GetComponent<MeshRenderer>().sharedMaterial);
+        var mine = Play.Strokes();
+        var local = mine.Where(p => p.GetComponent<MeshRenderer>().sharedMaterial != red && Play.Vertices(p) > 0).ToArray();
+        Assert.Equal(2, local.Length);
+        var first = mine.Single(p => p.GetComponent<MeshRenderer>().sharedMaterial == red);
+        var second = Play.Strokes("OtherStrokes")[0];
+        Assert.Same(red, second.GetComponent<MeshRenderer>().sharedMaterial);
+        Assert.Equal(Play.Vertices(local[0]), Play.Vertices(first));
+        Assert.Equal(Play.Vertices(local[1]), Play.Vertices(second));
+        Assert.True(Play.Vertices(second) > 0);
+        Play.NoExceptions();
+    }
+
+    [Fact]
+    public void UnknownMaterialNameFallsBackToThePreviousMaterial()
+    {
+        var s = Run(NewDir(), "1:alice:", "");
+        // a colour taken from the picker texture is a new material with no swatch name
+        s.Run("key:Escape", "handlook:PickerTexture mouse", "", "");
+        var copy = Players()[1];
+
+        Assert.Equal("paintersBrush(Clone)", copy.currentMaterialName);
+        Assert.Same(Resources.Load("stroke/brushes/paintersBrush"), copy.currentMaterial);
+        Assert.Same(copy.previousMaterial, copy.GetComponent<MeshRenderer>().sharedMaterial);
+        Play.NoExceptions();
+    }
+
+    static string Png(int w, int h)
+    {
+        string path = Path.Combine(NewDir(), "me.png");
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        using (var f = File.Create(path))
+            new StbImageWriteSharp.ImageWriter().WritePng(new byte[w * h * 4], w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, f);
+        return new Uri(path).AbsoluteUri;
+    }
+
+    [Fact]
+    public void LabelsNameEachPlayerAndLoadTheLocalPicture()
+    {
+        string url = Png(6, 3);
+        Run(NewDir(), "1:alice:" + url, "", "", "");
+        var players = Players();
+        var g = GlobalVariables.globalVars;
+
+        Assert.Equal(new[] { "alice", "bob" }, g.OculusUserNames);
+        Assert.Equal(new[] { url, "" }, g.OculusUserImages);
+        Assert.Equal("alice", Label(players[0]));
+        Assert.Equal("bob", Label(players[1]));
+        var label = players[0].GetComponent<playerNameLabel>();
+        var tex = (Texture2D)label.playerImageGO.GetComponent<Renderer>().material.mainTexture;
+        Assert.Equal((6, 3), (tex.width, tex.height));
+        var profile = (Texture2D)Play.Find("ProfilePicture").GetComponent<Renderer>().material.mainTexture;
+        Assert.Equal((6, 3), (profile.width, profile.height));
+        Assert.NotSame(label.secondPlayerMaterial, players[0].GetComponent<MeshRenderer>().sharedMaterial);
+        Assert.Same(label.secondPlayerMaterial, players[1].GetComponent<MeshRenderer>().sharedMaterial);
+        Play.NoExceptions();
+    }
+
+    [Fact]
+    public void JoinerTakesTheSecondMaterialAndSinglePlayerHidesTheLabels()
+    {
+        string data = NewDir();
+        Run(data, "1:alice:", "", "");
+        Run(data, "2:bob:" + Png(5, 2), "", "", "", "", "");
+        var players = Players();
+        var label = players[0].GetComponent<playerNameLabel>();
+        // the copy keeps showing the other player's picture (alice's, none here), not this player's own
+        var remote = (Texture2D)players[1].GetComponent<playerNameLabel>().playerImageGO.GetComponent<Renderer>().material.mainTexture;
+        Assert.Equal((4, 4), (remote.width, remote.height));
+        Assert.Equal("bob", Label(players[0]));
+        Assert.Equal("alice", Label(players[1]));
+        Assert.Same(label.secondPlayerMaterial, players[0].GetComponent<MeshRenderer>().sharedMaterial);
+        Assert.Same(label.secondPlayerMaterial, players[0].GetComponent<BrushScript>().strokeMaterial);
+
+        // the connection drops on the frame the labels start
+        var s = Run(NewDir(), "1:alice:", "");
+        var labels = Players().Select(p => p.GetComponent<playerNameLabel>()).ToArray();
+        s.Run("disconnect");
+        Assert.All(labels, l => Assert.False(l.playerNameGO.activeSelf || l.playerImageGO.activeSelf));
+        Play.NoExceptions();
+    }
+}
