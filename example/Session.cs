@@ -44,6 +44,7 @@ namespace Example
             Samsung_3dof_handedness_manager.playerAKACursorGO = null;
             SystemInfo.deviceModel = "Desktop";
             OVRPlugin.productName = "Headset";
+            OVRManager.quitDialogsOpened = 0;
             HostSettings.appId = "";
             HostSettings.user = null;
             HostSettings.roomId = 0;

@@ -5,9 +5,12 @@ public static class OVRManager
 {
     public static int cpuLevel;
     public static int gpuLevel;
+    // Host-facing: how many times the quit dialog opened in this run.
+    public static int quitDialogsOpened;
 
     public static void PlatformUIConfirmQuit()
     {
+        quitDialogsOpened++;
         Debug.Log("OVRManager: the platform quit dialog opened");
     }
 }
