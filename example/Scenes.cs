@@ -284,8 +284,7 @@ namespace Example
             var slMenu = Obj("SaveLoadMenu", null, PickerPos, null, UI);
             var slui = slMenu.AddComponent<SaveLoadUI>();
             slui.ColorPickerTeleport = teleport;
-            foreach (var f in typeof(SaveMenu).GetFields())
-                if (f.FieldType == typeof(SaveLoadUI)) f.SetValue(saveMenu, slui);
+            saveMenu.saveLoadUI = slui;
             var slotA = Item("SaveSlotA", slMenu, V(-0.3f, -0.35f, 0), 0.25f, Color.green);
             PS(slotA);
             slotA.AddComponent<SaveSlotA>();
