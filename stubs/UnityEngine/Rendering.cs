@@ -41,7 +41,6 @@ namespace UnityEngine
         public void EnableKeyword(string keyword) { if (!keywords.Contains(keyword)) keywords.Add(keyword); }
         public void DisableKeyword(string keyword) => keywords.Remove(keyword);
         public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
-        public string[] shaderKeywords => keywords.ToArray();
     }
 
     public class Renderer : Component
@@ -229,7 +228,6 @@ namespace UnityEngine
         }
 
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool b) && b;
     }
 
     public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
