@@ -4,7 +4,7 @@ namespace Example
 {
     /// <summary>
     /// dotnet run --project example -- SCENE [--data DIR] [--device MODEL] [--product NAME] [--app-id ID]
-    /// [--user ID:NAME:IMAGEURL] [--room ROOMID:NAME,NAME], then one input line per frame on stdin.
+    /// [--user ID:NAME:IMAGEURL] [--room ROOMID:NAME[=IMAGEURL],NAME], then one input line per frame on stdin.
     /// </summary>
     public static class Program
     {
@@ -12,7 +12,7 @@ namespace Example
         {
             if (args.Length == 0)
             {
-                Console.Error.WriteLine("usage: SCENE [--data DIR] [--device MODEL] [--product NAME] [--app-id ID] [--user ID:NAME:IMAGEURL] [--room ROOMID:NAME,NAME] < input lines");
+                Console.Error.WriteLine("usage: SCENE [--data DIR] [--device MODEL] [--product NAME] [--app-id ID] [--user ID:NAME:IMAGEURL] [--room ROOMID:NAME[=IMAGEURL],NAME] < input lines");
                 return 1;
             }
             Session session;

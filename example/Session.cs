@@ -75,11 +75,14 @@ namespace Example
             if (room != null)
             {
                 string[] r = room.Split(':', 2);
-                if (r.Length < 2 || !ulong.TryParse(r[0], out ulong roomId)) throw new InputError("--room wants ROOMID:NAME,NAME, got " + room);
+                if (r.Length < 2 || !ulong.TryParse(r[0], out ulong roomId)) throw new InputError("--room wants ROOMID:NAME[=IMAGEURL],NAME, got " + room);
                 HostSettings.roomId = roomId;
                 User me = HostSettings.user;
-                foreach (string n in r[1].Split(',', StringSplitOptions.RemoveEmptyEntries))
-                    HostSettings.roomUsers.Add(me != null && me.OculusID == n ? new User(me.ID, n, me.ImageURL) : new User(NameId(n), n, ""));
+                foreach (string mate in r[1].Split(',', StringSplitOptions.RemoveEmptyEntries))
+                {
+                    string[] n = mate.Split('=', 2);
+                    HostSettings.roomUsers.Add(me != null && me.OculusID == n[0] ? new User(me.ID, n[0], me.ImageURL) : new User(NameId(n[0]), n[0], n.Length > 1 ? n[1] : ""));
+                }
             }
             s.dataDir = Path.GetFullPath(s.dataDir);
             Application.persistentDataPath = Path.Combine(s.dataDir, "Android", "data", "com.example.paintvr", "files");

@@ -331,6 +331,9 @@ public class BrushScript : NetworkBehaviour {
             // Setting the parent keeps the world pose, so a remote brush stays where it spawned.
             this.transform.parent = null;
 
+            // The paint stroke made in Awake is drawn by the remote player, so it is theirs.
+            paintStrokeInstance.transform.parent = allOtherStokesParentGO.transform;
+
         }
 
     }

@@ -143,8 +143,9 @@ public class MultiplayerManager : MonoBehaviour
     public void FindInternetMatch(string matchName)
     {
         infoText.text = "JOINING ROOM";
-        // Asks for the first page of at most 10 results, with private matches filtered out.
-        matchMaker.ListMatches(0, 10, "", true, 0, 0, OnMatchList);
+        // Asks for the first page of at most 10 matches named after the room, with private matches
+        // filtered out.
+        matchMaker.ListMatches(0, 10, matchName, true, 0, 0, OnMatchList);
     }
 
     public void OnMatchList(bool success, string extendedInfo, List<MatchInfoSnapshot> matches)

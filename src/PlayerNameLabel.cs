@@ -76,6 +76,12 @@ public class playerNameLabel : NetworkBehaviour
         GetComponent<MeshRenderer>().material = secondPlayerMaterial;
         var bs = GetComponent<BrushScript>();
         bs.strokeMaterial = secondPlayerMaterial;
+        // Strokes are built from the shared current stroke, so only the local player's takes this
+        // material.
+        if (isLocalPlayer)
+        {
+            BrushScript.currentStroke = new Stroke(secondPlayerMaterial);
+        }
 
         // Previous is set too, so both cursor materials hold the second player's material.
         GlobalVariables.globalVars.cursorNetworkStuff.currentMaterial = secondPlayerMaterial;

@@ -27,6 +27,8 @@ public class CoopTests
     static JsonElement[] Matches() => JsonDocument.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, "matches.json")))
         .RootElement.EnumerateArray().ToArray();
 
+    static int Players(string match) => Matches().Single(m => m.GetProperty("name").GetString() == match).GetProperty("players").GetInt32();
+
     static string InfoText() => Play.Find("MultiplayerManager").GetComponentInChildren<TextMesh>().text;
 
     static string Label(Component player) => player.GetComponent<playerNameLabel>().playerNameGO.GetComponent<TextMesh>().text;
@@ -42,17 +44,19 @@ public class CoopTests
     public void HostMakesTheRoomsMatchAndAJoinerRunJoinsIt()
     {
         string data = NewDir();
+        Play.Start("prototype", "--data", data, "--user", "5:carol:", "--room", "88:carol,dave").Run("", "");
         Run(data, "1:alice:", "", "");
         var host = Players();
         Assert.Equal(9000, NetworkServer.listenPort);
-        Assert.Equal("77", Matches().Single().GetProperty("name").GetString());
+        Assert.Equal(new[] { "88", "77" }, Matches().Select(m => m.GetProperty("name").GetString()));
         Assert.True(host[0].isLocalPlayer);
         Assert.False(host[1].isLocalPlayer);
         Assert.False(GlobalVariables.globalVars.isSinglePlayer);
 
         Run(data, "2:bob:", "", "", "");
         Assert.Equal(0, NetworkServer.listenPort);
-        Assert.Equal(2, Matches().Single().GetProperty("players").GetInt32());
+        // the joiner lists only its own room's match
+        Assert.Equal((1, 2), (Players("88"), Players("77")));
         Assert.Same(GlobalVariables.globalVars.localCursorGO, Players()[0].gameObject);
         Assert.Equal(2, Players().Length);
         Assert.Equal("", InfoText());
@@ -99,15 +103,14 @@ public class CoopTests
         Assert.False(copy.isPainting);
         Assert.Same(red, copy.currentMaterial);
         Assert.Same(red, copy.GetComponent<MeshRenderer>().sharedMaterial);
-        var mine = Play.Strokes();
-        var local = mine.Where(p => p.GetComponent<MeshRenderer>().sharedMaterial != red && Play.Vertices(p) > 0).ToArray();
+        // both of the copy's strokes are filed under the other player's, the first one too
+        var local = Play.Strokes().Where(p => Play.Vertices(p) > 0).ToArray();
+        var remote = Play.Strokes("OtherStrokes").Where(p => Play.Vertices(p) > 0).ToArray();
         Assert.Equal(2, local.Length);
-        var first = mine.Single(p => p.GetComponent<MeshRenderer>().sharedMaterial == red);
-        var second = Play.Strokes("OtherStrokes")[0];
-        Assert.Same(red, second.GetComponent<MeshRenderer>().sharedMaterial);
-        Assert.Equal(Play.Vertices(local[0]), Play.Vertices(first));
-        Assert.Equal(Play.Vertices(local[1]), Play.Vertices(second));
-        Assert.True(Play.Vertices(second) > 0);
+        Assert.Equal(2, remote.Length);
+        Assert.All(local, p => Assert.NotSame(red, p.GetComponent<MeshRenderer>().sharedMaterial));
+        Assert.All(remote, p => Assert.Same(red, p.GetComponent<MeshRenderer>().sharedMaterial));
+        Assert.Equal(local.Select(Play.Vertices), remote.Select(Play.Vertices));
         Play.NoExceptions();
     }
 
@@ -137,13 +140,15 @@ public class CoopTests
     [Fact]
     public void LabelsNameEachPlayerAndLoadTheLocalPicture()
     {
-        string url = Png(6, 3);
-        Run(NewDir(), "1:alice:" + url, "", "", "");
+        string url = Png(6, 3), bobUrl = Png(5, 2);
+        Play.Start("prototype", "--user", "1:alice:" + url, "--room", "77:alice,bob=" + bobUrl).Run("", "", "");
         var players = Players();
         var g = GlobalVariables.globalVars;
 
         Assert.Equal(new[] { "alice", "bob" }, g.OculusUserNames);
-        Assert.Equal(new[] { url, "" }, g.OculusUserImages);
+        Assert.Equal(new[] { url, bobUrl }, g.OculusUserImages);
+        var bobPicture = (Texture2D)players[1].GetComponent<playerNameLabel>().playerImageGO.GetComponent<Renderer>().material.mainTexture;
+        Assert.Equal((5, 2), (bobPicture.width, bobPicture.height));
         Assert.Equal("alice", Label(players[0]));
         Assert.Equal("bob", Label(players[1]));
         var label = players[0].GetComponent<playerNameLabel>();
@@ -160,8 +165,10 @@ public class CoopTests
     public void JoinerTakesTheSecondMaterialAndSinglePlayerHidesTheLabels()
     {
         string data = NewDir();
-        Run(data, "1:alice:", "", "");
-        Run(data, "2:bob:" + Png(5, 2), "", "", "", "", "");
+        Run(data, "1:alice:", "", "hand:0,1.2,0.5 mouse", "hand:0.1,1.2,0.5 mouse", "");
+        // the first player's strokes keep its own material
+        Assert.Same(Resources.Load("stroke/brushes/paintersBrush"), Play.Strokes()[0].GetComponent<MeshRenderer>().sharedMaterial);
+        Run(data, "2:bob:" + Png(5, 2), "", "", "", "", "", "hand:0,1.2,0.5 mouse", "hand:0.1,1.2,0.5 mouse", "");
         var players = Players();
         var label = players[0].GetComponent<playerNameLabel>();
         // the copy keeps showing the other player's picture (alice's, none here), not this player's own
@@ -171,6 +178,10 @@ public class CoopTests
         Assert.Equal("alice", Label(players[1]));
         Assert.Same(label.secondPlayerMaterial, players[0].GetComponent<MeshRenderer>().sharedMaterial);
         Assert.Same(label.secondPlayerMaterial, players[0].GetComponent<BrushScript>().strokeMaterial);
+        // the second player's strokes are drawn in its material
+        var stroke = Play.Strokes()[0];
+        Assert.True(Play.Vertices(stroke) > 0);
+        Assert.Same(label.secondPlayerMaterial, stroke.GetComponent<MeshRenderer>().sharedMaterial);
 
         // the connection drops on the frame the labels start
         var s = Run(NewDir(), "1:alice:", "");
