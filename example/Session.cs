@@ -50,7 +50,7 @@ namespace Example
             HostSettings.roomId = 0;
             HostSettings.roomUsers = new List<User>();
 
-            var s = new Session { dataDir = Path.Combine(Path.GetTempPath(), "paintvr-data") };
+            var s = new Session { dataDir = Path.Combine(Path.GetTempPath(), "game-data") };
             string room = null;
             for (int i = 0; i < options.Length; i++)
             {
@@ -85,7 +85,7 @@ namespace Example
                 }
             }
             s.dataDir = Path.GetFullPath(s.dataDir);
-            Application.persistentDataPath = Path.Combine(s.dataDir, "Android", "data", "com.example.paintvr", "files");
+            Application.persistentDataPath = Path.Combine(s.dataDir, "Android", "data", "com.example.game", "files");
             Directory.CreateDirectory(Application.persistentDataPath);
 
             Scenes.Register();

@@ -18,7 +18,7 @@ public class CoopTests
         return s;
     }
 
-    static string NewDir() => Path.Combine(Path.GetTempPath(), "paintvr-tests", Guid.NewGuid().ToString("N"));
+    static string NewDir() => Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 
     /// <summary>Spawned network players, the local one first.</summary>
     static cursorNetworkStuff[] Players() => EngineHost.sceneObjects.Select(g => g.GetComponent<cursorNetworkStuff>())

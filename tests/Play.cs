@@ -12,7 +12,7 @@ static class Play
 {
     public static Session Start(string scene, params string[] options)
     {
-        string data = Path.Combine(Path.GetTempPath(), "paintvr-tests", Guid.NewGuid().ToString("N"));
+        string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         return Session.Start(scene, new[] { "--data", data }.Concat(options).ToArray());
     }
 

@@ -12,10 +12,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow, DownArrow, RightArrow, LeftArrow
+        Escape, Space, Alpha0, Alpha1, Alpha2, Alpha3, A, B, G, L, S, U
     }
 
     // Held state as the host gives it each frame; Down and Up compare it with the frame before.
@@ -34,7 +31,6 @@ namespace UnityEngine
             axes = new Dictionary<string, float>(heldAxes);
         }
 
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !lastKeys.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && lastKeys.Contains(key);
         public static bool GetMouseButton(int button) => button == 0 && mouse;
@@ -110,7 +106,6 @@ namespace UnityEngine
         public readonly string url;
         public byte[] bytes { get; }
         public string error { get; }
-        public bool isDone => true;
 
         public WWW(string url)
         {

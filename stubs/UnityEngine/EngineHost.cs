@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop: scene loading, Awake/OnEnable/Start/Update/LateUpdate, Invoke, coroutines, deferred Destroy and Instantiate.
+// Stand-in for the Unity player loop: scene loading, Awake/OnEnable/Start/Update/LateUpdate, Invoke, coroutines, deferred Destroy and Instantiate; also Time, Debug, Application, SystemInfo and SceneManager (UnityEngine, UnityEngine.SceneManagement).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -341,7 +341,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void LogException(Exception exception, Object context) => Console.WriteLine("Exception: " + exception.Message);
@@ -350,7 +349,7 @@ namespace UnityEngine
     public static class Application
     {
         public static string persistentDataPath { get; set; } =
-            System.IO.Path.Combine(System.IO.Path.GetTempPath(), "storage", "Android", "data", "com.example.paintvr", "files");
+            System.IO.Path.Combine(System.IO.Path.GetTempPath(), "storage", "Android", "data", "com.example.game", "files");
     }
 
     public static class SystemInfo
@@ -361,7 +360,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {

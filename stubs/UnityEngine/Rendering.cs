@@ -121,7 +121,6 @@ namespace UnityEngine
     {
         Mesh meshField;
         bool owned;
-        public Mesh sharedMesh { get => meshField; set { meshField = value; owned = false; } }
 
         // Keeps one instance of its own, made on the first read.
         public Mesh mesh
@@ -143,7 +142,7 @@ namespace UnityEngine
         public virtual int height { get; protected set; }
     }
 
-    public enum TextureFormat { RGB24, RGBA32, ARGB32, DXT1 }
+    public enum TextureFormat { RGB24, DXT1 }
 
     public class Texture2D : Texture
     {
@@ -230,7 +229,7 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => bools[name] = value;
     }
 
-    public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
+    public enum ParticleSystemStopBehavior { StopEmittingAndClear }
 
     public struct MinMaxGradient
     {
@@ -255,7 +254,6 @@ namespace UnityEngine
         public void Play() => isPlaying = true;
         public void Play(bool withChildren) => Play();
         public void Stop() => isPlaying = false;
-        public void Stop(bool withChildren) => Stop();
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) => Stop();
     }
 
@@ -278,6 +276,5 @@ namespace UnityEngine.UI
     public class Text : Behaviour
     {
         public string text = "";
-        public Color color = Color.white;
     }
 }

@@ -81,7 +81,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public Vector3 InverseTransformVector(Vector3 v)
         {
@@ -93,7 +92,6 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation) => position += rotation * translation;
         public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
-        public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
