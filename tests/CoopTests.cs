@@ -27,7 +27,7 @@ public class CoopTests
     static JsonElement[] Matches() => JsonDocument.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, "matches.json")))
         .RootElement.EnumerateArray().ToArray();
 
-    static int Players(string match) => Matches().Single(m => m.GetProperty("name").GetString() == match).GetProperty("players").GetInt32();
+    static int MatchPlayers(string match) => Matches().Single(m => m.GetProperty("name").GetString() == match).GetProperty("players").GetInt32();
 
     static string InfoText() => Play.Find("MultiplayerManager").GetComponentInChildren<TextMesh>().text;
 
@@ -56,7 +56,7 @@ public class CoopTests
         Run(data, "2:bob:", "", "", "");
         Assert.Equal(0, NetworkServer.listenPort);
         // the joiner lists only its own room's match
-        Assert.Equal((1, 2), (Players("88"), Players("77")));
+        Assert.Equal((1, 2), (MatchPlayers("88"), MatchPlayers("77")));
         Assert.Same(GlobalVariables.globalVars.localCursorGO, Players()[0].gameObject);
         Assert.Equal(2, Players().Length);
         Assert.Equal("", InfoText());

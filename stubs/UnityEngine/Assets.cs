@@ -103,13 +103,11 @@ namespace UnityEngine
     // Reads file:// and loopback http URLs at once.
     public class WWW
     {
-        public readonly string url;
         public byte[] bytes { get; }
         public string error { get; }
 
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 var uri = new Uri(url);
