@@ -535,8 +535,7 @@ public class CustomInput : MonoBehaviour
 
             case DevPlatform.gearVR:
 
-                // This is true only on the press frame, not while the button is held.
-                return Input.GetMouseButtonDown(0);
+                return Input.GetMouseButton(0);
 
             case DevPlatform.ximmerse_3dof:
 

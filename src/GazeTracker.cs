@@ -56,7 +56,7 @@ public class GazeTracker : MonoBehaviour {
 
             IGazeHandlers[] gazeObjects = gazeObject.GetComponents<IGazeHandlers>();
 
-            if(gazeObjects != null){
+            if(gazeObjects.Length > 0){
 
                 GlobalVariables.globalVars.isGazingAtRelevantObject = true;
 
@@ -69,6 +69,12 @@ public class GazeTracker : MonoBehaviour {
                     }
 
                 }
+
+            }
+
+            else {
+
+                GlobalVariables.globalVars.isGazingAtRelevantObject = false;
 
             }
 

@@ -76,16 +76,16 @@ public class playerNameLabel : NetworkBehaviour
         GetComponent<MeshRenderer>().material = secondPlayerMaterial;
         var bs = GetComponent<BrushScript>();
         bs.strokeMaterial = secondPlayerMaterial;
-        // Strokes are built from the shared current stroke, so only the local player's takes this
-        // material.
+        // The current stroke and the cursor materials are shared with the local player, so only
+        // the local player's label sets them.
         if (isLocalPlayer)
         {
             BrushScript.currentStroke = new Stroke(secondPlayerMaterial);
-        }
 
-        // Previous is set too, so both cursor materials hold the second player's material.
-        GlobalVariables.globalVars.cursorNetworkStuff.currentMaterial = secondPlayerMaterial;
-        GlobalVariables.globalVars.cursorNetworkStuff.previousMaterial = secondPlayerMaterial;
+            // Previous is set too, so both cursor materials hold the second player's material.
+            GlobalVariables.globalVars.cursorNetworkStuff.currentMaterial = secondPlayerMaterial;
+            GlobalVariables.globalVars.cursorNetworkStuff.previousMaterial = secondPlayerMaterial;
+        }
     }
     IEnumerator LocalPlayerImage()
     {
@@ -97,6 +97,7 @@ public class playerNameLabel : NetworkBehaviour
             WWW www = new WWW(myImageURL);
             yield return www;
             www.LoadImageIntoTexture(playerImageGO.GetComponent<Renderer>().material.mainTexture as Texture2D);
+            www.Dispose();
         }
 
     }
@@ -108,6 +109,7 @@ public class playerNameLabel : NetworkBehaviour
             WWW www = new WWW(currentImage);
             yield return www;
             www.LoadImageIntoTexture(playerImageGO.GetComponent<Renderer>().material.mainTexture as Texture2D);
+            www.Dispose();
         }
 
     }

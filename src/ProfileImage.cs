@@ -42,6 +42,7 @@ public class ProfileImage : MonoBehaviour {
 			WWW www = new WWW(myImageURL);
 			yield return www;
 			www.LoadImageIntoTexture(GetComponent<Renderer>().material.mainTexture as Texture2D);
+			www.Dispose();
 		}
 	}
 }

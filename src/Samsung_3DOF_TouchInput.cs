@@ -26,7 +26,7 @@ public class Samsung_3DOF_TouchInput : MonoBehaviour
 		{
 			// While OK is held, touchpad up or centre (y >= 0) pushes the cursor 1.5 units forward
 			// each frame, down pulls it back.
-			if(OVRInput.Get(OVRInput.Axis2D.PrimaryTouchpad, OVRInput.Controller.RTrackedRemote).y >=0)
+			if(OVRInput.Get(OVRInput.Axis2D.PrimaryTouchpad, OVRInput.Controller.Active).y >=0)
 			{
 				playerGO.transform.localPosition += new Vector3(0,0,1.5f);
 			}else{

@@ -168,6 +168,9 @@ public class SaveLoadControl : MonoBehaviour {
 
 			// make a new material and set the colors based on the stored data
 			Material newMat = Resources.Load("stroke/brushes/"+materialName,typeof(Material)) as Material;
+			// A name with no brush resource, such as the second player's material, is rebuilt on this brush's material.
+			if (newMat == null)
+				newMat = brushScript.strokeMaterial;
 			string originalMatName = newMat.name;
 			try{
 				newMat = Instantiate(newMat) as Material;

@@ -91,6 +91,9 @@ public class ScreenCapture_Tool : MonoBehaviour {
 		}
 
 		string myScreenShotLocation = myScreenShotFolderLocation + "PaintVR"+ randomNumA + randomNumB + ".png"; // PaintVR+ something so I don't overwrite a current screencapture.
+		// The random part can repeat, so a taken name gets a count added until it is free.
+		for (int n = 1; File.Exists(myScreenShotLocation); n++)
+			myScreenShotLocation = myScreenShotFolderLocation + "PaintVR"+ randomNumA + randomNumB + "_" + n + ".png";
 
 		//UI code off and a second later save the texture on the screenshot camera. Saving right away causes a flash frame
 		//Screenshot taken

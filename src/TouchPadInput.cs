@@ -18,7 +18,7 @@ public class TouchPadInput : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if(Ximmerse.InputSystem.DaydreamExtension.GetButton(rc, Ximmerse.InputSystem.DaydreamButton.Click)){
+		if(Ximmerse.InputSystem.DaydreamExtension.GetButton(rc, Ximmerse.InputSystem.DaydreamButton.Click) && playerGO != null){
 			// While clicked, the lower pad half (y ≤ 0.5) moves the cursor +2 on local z each
 			// frame and the upper half moves it -2.
 			if(Ximmerse.InputSystem.DaydreamExtension.GetTouchPos(rc).y <= 0.5f){

@@ -22,6 +22,7 @@ public class Tutorial_Manager : MonoBehaviour
 	private MeshRenderer currentMeshRenderer;
 	private Material originalMaterial;
 	private Color originalColor;
+	private bool isPulsing;
 
 
 	private Vector3 originalContollerPosition;
@@ -66,10 +67,14 @@ public class Tutorial_Manager : MonoBehaviour
 
 
 	/// <summary>
-	/// Must run before makeThisPulse or stopPulsing, which act on the renderer stored here.
+	/// Must run before makeThisPulse or stopPulsing, which act on the renderer stored here. The
+	/// initialize steps call it every frame; only the first call until stopPulsing saves the material.
 	/// </summary>
 	void prepareToPulse(GameObject controllerObject)
 	{
+		if (isPulsing)
+			return;
+		isPulsing = true;
 		currentMeshRenderer = controllerObject.GetComponent<MeshRenderer> ();
 		originalMaterial = currentMeshRenderer.material;
 		originalColor = originalMaterial.color;
@@ -87,8 +92,9 @@ public class Tutorial_Manager : MonoBehaviour
 
 	void stopPulsing(GameObject controllerObject)
 	{
+		isPulsing = false;
 		currentMeshRenderer.material = originalMaterial;
-		currentMeshRenderer.material.color = Color.black;
+		currentMeshRenderer.material.color = originalColor;
 	}
 
 

@@ -308,8 +308,8 @@ public class paintStroke : MonoBehaviour, StrokeInterface
     {
         //number of points
         int numP = currUVCount + 4;
-        //number of quads
-        int numQ = numP / 4;
+        //number of quads, one fewer than the points along the stroke
+        int numQ = numP / 4 - 1;
         float cast = numQ;
         float uvIncrements = 1.0f / cast;
         int multiplier = 1;

@@ -217,13 +217,18 @@ public class CanvasTests
         var text = Play.Get<TextMesh>("CountDownText");
         Assert.False(Play.Find("IconMenu").activeSelf);
         string folder = Path.Combine(s.dataDir, "PaintVR");
+        // every name the two random numbers can make is taken already, and each is kept
+        Directory.CreateDirectory(folder);
+        var taken = Enumerable.Range(0, 10000).Select(i => Path.Combine(folder, $"PaintVR{i / 100}{i % 100}.png")).Distinct().ToArray();
+        foreach (string f in taken) File.WriteAllText(f, "x");
         foreach (string n in new[] { "5", "4", "3", "2", "1" })
         {
             Assert.Equal("Screen Capture in:\n" + n, text.text);
             s.Run("wait:1");
         }
 
-        var png = Assert.Single(Directory.GetFiles(folder, "PaintVR*.png"));
+        var png = Assert.Single(Directory.GetFiles(folder, "PaintVR*.png").Except(taken));
+        Assert.All(taken, f => Assert.Equal("x", File.ReadAllText(f)));
         var image = ImageResult.FromMemory(File.ReadAllBytes(png), ColorComponents.RedGreenBlue);
         var tool = Play.Get<ScreenCapture_Tool>("ScreenCapture");
         Assert.Equal((tool.myRenderTexture.width, tool.myRenderTexture.height), (image.Width, image.Height));

@@ -168,7 +168,9 @@ public class CoopTests
         Run(data, "1:alice:", "", "hand:0,1.2,0.5 mouse", "hand:0.1,1.2,0.5 mouse", "");
         // the first player's strokes keep its own material
         Assert.Same(Resources.Load("stroke/brushes/paintersBrush"), Play.Strokes()[0].GetComponent<MeshRenderer>().sharedMaterial);
-        Run(data, "2:bob:" + Png(5, 2), "", "", "", "", "", "hand:0,1.2,0.5 mouse", "hand:0.1,1.2,0.5 mouse", "");
+        // and the copy's second material stays off its own cursor
+        Assert.Same(Players()[0].GetComponent<BrushScript>().strokeMaterial, Players()[0].currentMaterial);
+        var joiner = Run(data, "2:bob:" + Png(5, 2), "", "", "", "", "", "hand:0,1.2,0.5 mouse", "hand:0.1,1.2,0.5 mouse", "");
         var players = Players();
         var label = players[0].GetComponent<playerNameLabel>();
         // the copy keeps showing the other player's picture (alice's, none here), not this player's own
@@ -182,6 +184,10 @@ public class CoopTests
         var stroke = Play.Strokes()[0];
         Assert.True(Play.Vertices(stroke) > 0);
         Assert.Same(label.secondPlayerMaterial, stroke.GetComponent<MeshRenderer>().sharedMaterial);
+        // a save of them loads back, though no brush resource bears the second material's name
+        joiner.Run("key:Alpha1", "key:L", "key:Alpha1", "");
+        Assert.Equal(2, Play.Strokes().Count(p => Play.Vertices(p) > 0 && p.GetComponent<Renderer>().sharedMaterial.color == label.secondPlayerMaterial.color));
+        Play.NoExceptions();
 
         // the connection drops on the frame the labels start
         var s = Run(NewDir(), "1:alice:", "");

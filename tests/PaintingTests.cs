@@ -92,6 +92,7 @@ public class PaintingTests
             Play.NoExceptions();
         }
         Check("samsung3DOF", "ovr:connected=R", "ovr:One ovr:touchpad=0,0", "ovr:One ovr:touchpad=0,-0.5", -71, 300);
+        Check("samsung3DOF", "ovr:connected=L", "ovr:One ovr:touchpad=0,0", "ovr:One ovr:touchpad=0,-0.5", -71, 300);
         Check("ximmerse", "", "x:click x:touch=0.5,0.5", "x:click x:touch=0.5,0.8", -220, 27);
     }
 

@@ -192,6 +192,7 @@ public class StartScreenTests
         Assert.Equal(Mathf.PingPong(Time.time, 1f), Mat(tut.okButton).color.g, 3);
 
         s.Run("ovr:One", "wait:3");
+        Assert.StartsWith("TutOkButton", Mat(tut.okButton).name);
         Assert.Equal(Color.black, Mat(tut.okButton).color);
         Assert.Equal(Mathf.PingPong(Time.time, 1f), Mat(tut.trigger).color.g, 3);
         s.Run("ovr:Any=0.8", "", "wait:4");

@@ -22,6 +22,9 @@ public class StartTests
         Assert.All(v.Skip(16), p => Assert.Equal(Vector3.zero, p));
         Assert.Equal(0.3f, v[12].x - v[0].x, 3);
         Assert.Equal(0.05f, (v[2] - v[0]).magnitude, 3);
+        // The texture is stretched over the ribbon, a third to each segment.
+        Vector2[] uv = ribbon.uv;
+        Assert.Equal(new[] { 0, 0.333, 0.667, 1 }, new[] { 0, 1, 8, 12 }.Select(i => System.Math.Round(uv[i].x, 3)));
         Assert.Equal(0, Play.Vertices(strokes[1]));
         Play.NoExceptions();
     }

@@ -38,7 +38,8 @@ public static class OVRInput
         return axes.TryGetValue(axis.ToString(), out v) ? v : 0f;
     }
 
-    public static Vector2 Get(Axis2D axis, Controller controller = Controller.Active) { return touchpad; }
+    // A named remote that isn't connected reads a resting touchpad.
+    public static Vector2 Get(Axis2D axis, Controller controller = Controller.Active) { return controller == Controller.Active || IsControllerConnected(controller) ? touchpad : Vector2.zero; }
 
     public static bool IsControllerConnected(Controller controller)
     {

@@ -101,9 +101,9 @@ namespace UnityEngine
     }
 
     // Reads file:// and loopback http URLs at once.
-    public class WWW
+    public class WWW : IDisposable
     {
-        public byte[] bytes { get; }
+        public byte[] bytes { get; private set; }
         public string error { get; }
 
         public WWW(string url)
@@ -131,5 +131,8 @@ namespace UnityEngine
                     texture.SetPixel(x, y, new Color(image.Data[i] / 255f, image.Data[i + 1] / 255f, image.Data[i + 2] / 255f, image.Data[i + 3] / 255f));
                 }
         }
+
+        // Releases the downloaded data.
+        public void Dispose() { bytes = null; }
     }
 }
