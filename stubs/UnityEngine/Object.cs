@@ -55,7 +55,6 @@ namespace UnityEngine
         public int layer;
         public Transform transform { get; }
 
-
         public GameObject(string name)
         {
             this.name = name;
