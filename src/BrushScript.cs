@@ -403,9 +403,7 @@ public class BrushScript : NetworkBehaviour {
 
         if(currentStroke != null) {
 
-            Stroke tempStroke = new Stroke(currentStroke);
-
-            currentStroke = tempStroke;
+            currentStroke = new Stroke(currentStroke);
 
         }
 

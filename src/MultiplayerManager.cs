@@ -51,7 +51,6 @@ public class MultiplayerManager : MonoBehaviour
         }
         else
         {
-            Error error = msg.GetError();
             Debug.Log("Getting the Logged in Oculus User Failed (Note this will fail in the editor) so Launch Single Player");
             SetupSinglePlayer();
         }
@@ -99,8 +98,7 @@ public class MultiplayerManager : MonoBehaviour
     void SetupSinglePlayer()
     {
         GlobalVariables.globalVars.isSinglePlayer = true;
-        GameObject perspectiveA = Instantiate(singlePlayer);
-        Samsung_3dof_handedness_manager.playerAKACursorGO = perspectiveA;
+        Samsung_3dof_handedness_manager.playerAKACursorGO = Instantiate(singlePlayer);
     }
 
     void Update()

@@ -21,7 +21,7 @@ public class NetManagerOverrides : NetworkManager
     void SetupSinglePlayer()
     {
         GlobalVariables.globalVars.isSinglePlayer = true;
-        GameObject perspectiveA = Instantiate(singlePlayerGO);
+        Instantiate(singlePlayerGO);
         
     }
 

@@ -24,7 +24,6 @@ public class ProfileImage : MonoBehaviour {
 		}
 		else
 		{
-			var e = msg.GetError();
 			Debug.Log("Getting the Logged in Oculus User Failed (Note this will fail in the editor) so Launch Single Player");
 		}
 	}

@@ -57,7 +57,6 @@ public class SaveLoadControl : MonoBehaviour {
 	/// </summary>
 	MeshData[] getAllPaintStrokesData () { // All MESH objects are not serializable and can't be saved in a file on the device hard drive. Only simple values can be saved. The MeshData class allows us to save a serializable intermediary of the their information. 
 		MeshData[] tempMeshes =  new MeshData[paintStrokesParent.transform.childCount];
-        Mesh myMesh = new Mesh();
 		int i = 0;
 
         foreach (Transform child in paintStrokesParent.transform)
@@ -69,7 +68,7 @@ public class SaveLoadControl : MonoBehaviour {
             Stroke stroke = child.GetComponent<paintStroke>().currentStroke;
 
             // get all data points
-            myMesh = go.GetComponent<MeshFilter>().mesh;
+            Mesh myMesh = go.GetComponent<MeshFilter>().mesh;
             Material currentMat = go.GetComponent<MeshRenderer>().material;
 
             // store mesh data
@@ -173,17 +172,17 @@ public class SaveLoadControl : MonoBehaviour {
 				newMat = brushScript.strokeMaterial;
 			string originalMatName = newMat.name;
 			try{
-				newMat = Instantiate(newMat) as Material;
+				newMat = Instantiate(newMat);
 				newMat.name = newMat.name + i.ToString();
 			}catch (Exception){Debug.LogError("Alex/Sam - Load Function can't find the base material that its trying to load. The material name from the users save file must match one that we have in the resources folder path used above");}
 			newMat.color = new Color(colorValues[0],colorValues[1],colorValues[2],colorValues[3]);
 
 			// set the new game object to have the new material from above.
-			newReconstructedPaintStrokeGO.gameObject.GetComponent<MeshRenderer>().material = newMat;
-			newReconstructedPaintStrokeGO.gameObject.transform.parent = paintStrokesParent.transform;
+			newReconstructedPaintStrokeGO.GetComponent<MeshRenderer>().material = newMat;
+			newReconstructedPaintStrokeGO.transform.parent = paintStrokesParent.transform;
 
 			// finally reference the new game object mesh so we can edit it with the saved mesh information.
-			Mesh newReconstructedMesh = newReconstructedPaintStrokeGO.gameObject.GetComponent<MeshFilter>().mesh;
+			Mesh newReconstructedMesh = newReconstructedPaintStrokeGO.GetComponent<MeshFilter>().mesh;
 			if (glowing)
 			{
 				// Emission is the stroke colour scaled by the gamma-space value of 23, giving the

@@ -26,13 +26,13 @@ public class Splash : MonoBehaviour {
 
       if(!System.IO.File.Exists(Application.persistentDataPath + "/tookGearTouchPadTutorial.dat")){
         //Create the tutorial Manager Asset if it's a new player
-        var TutorialManager = Instantiate(Resources.Load("TutorialManager", typeof(GameObject))) as GameObject;
+        Instantiate(Resources.Load("TutorialManager", typeof(GameObject)));
       }
 
     }else if(customInput.devPlatform == CustomInput.DevPlatform.samsung_3dof){
       if(!System.IO.File.Exists(Application.persistentDataPath + "/tookMalibuTutorial.dat")){
         //Create the TutorialManager
-        var newTutorialManager = Instantiate(Resources.Load("Sam_3DOF_TutorialManager", typeof(GameObject))) as GameObject;
+        Instantiate(Resources.Load("Sam_3DOF_TutorialManager", typeof(GameObject)));
       }
     }
     // The splash is deactivated whether or not a tutorial was spawned.

@@ -89,8 +89,7 @@ public class paintStroke : MonoBehaviour, StrokeInterface
         // only if that exceeds minDistance.
         if(strokePoints.Length == 1)
         {
-            var updatedStroke = stroke.updatedPosition + Camera.main.transform.right * .001f;
-            stroke.updatedPosition = updatedStroke;
+            stroke.updatedPosition += Camera.main.transform.right * .001f;
             stroke.strokeMaterial = meshRenderer.sharedMaterial;
             stroke.isSingleTap = true;
             addToStroke(stroke);
@@ -180,9 +179,8 @@ public class paintStroke : MonoBehaviour, StrokeInterface
         uv[6] = Vector2.up;
         uv[7] = Vector2.one;
         //vertices
-        int currendPointsIndex = currentPointIndex;
-        strokePoint lastPoint = strokePoints[currendPointsIndex - 1];
-        currentPoint = strokePoints[currendPointsIndex];
+        strokePoint lastPoint = strokePoints[currentPointIndex - 1];
+        currentPoint = strokePoints[currentPointIndex];
         vertices[0] = lastPoint.point + lastPoint.upDir * -currentStroke.width/2.0f;
         vertices[1] = currentPoint.point + currentPoint.upDir * -currentStroke.width/2.0f;
         vertices[2] = lastPoint.point + lastPoint.upDir * currentStroke.width/2.0f;
@@ -202,10 +200,10 @@ public class paintStroke : MonoBehaviour, StrokeInterface
         }
         //normals
         Vector3 normal0 = getNormal(points[0]);
-        normals[0] = getNormal(points[0]);
-        normals[1] = getNormal(points[0]);
-        normals[2] = getNormal(points[0]);
-        normals[3] = getNormal(points[0]);
+        normals[0] = normal0;
+        normals[1] = normal0;
+        normals[2] = normal0;
+        normals[3] = normal0;
         normals[4] = normal0 * -1; //back face normals point the opposite way
         normals[5] = normal0 * -1;
         normals[6] = normal0 * -1;
@@ -310,8 +308,7 @@ public class paintStroke : MonoBehaviour, StrokeInterface
         int numP = currUVCount + 4;
         //number of quads, one fewer than the points along the stroke
         int numQ = numP / 4 - 1;
-        float cast = numQ;
-        float uvIncrements = 1.0f / cast;
+        float uvIncrements = 1.0f / numQ;
         int multiplier = 1;
         uv[1] = new Vector2(uvIncrements, 0);
         uv[3] = new Vector2(uvIncrements, 1);

@@ -71,8 +71,7 @@ public class Stroke {
   public Material CreateNewMaterial(Material strokeMaterial){
     // Returns a new instance on every call, so edits to it leave the source material and other
     // strokes that use it unchanged.
-    Material newStrokeMaterial = Material.Instantiate(strokeMaterial);
-    return newStrokeMaterial;
+    return Material.Instantiate(strokeMaterial);
   }
 
 	/// <summary> changes current strokematerial, then reapplying user color on that material </summary>

@@ -60,7 +60,6 @@ namespace Oculus.Platform
         public Message(Error error) { this.error = error; }
 
         public bool IsError { get { return error != null; } }
-        public Error GetError() { return error; }
     }
 
     public class Message<T> : Message
