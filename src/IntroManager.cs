@@ -48,7 +48,6 @@ public class IntroManager : MonoBehaviour
 		
 		infoText.enabled = false;
 		errorText.enabled = true;
-		infoText.enabled = false;
 	}
 
 	void Update () {

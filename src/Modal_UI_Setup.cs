@@ -23,7 +23,7 @@ public class Modal_UI_Setup : MonoBehaviour
 
 	void OnDisable ()
 	{
-		MainUI_GO.transform.localScale = new Vector3(1,1,1);
+		MainUI_GO.transform.localScale = Vector3.one;
 		this.gameObject.SetActive(false);
 	}
 

@@ -22,7 +22,6 @@ public class toggleGlow : MonoBehaviour, IGazeHandlers {
 	}
 
 	public float getTimeToWait(){
-		// Zero wait, unlike the other gaze handlers, which return 1.
 		return 0;
 	}
 }
